@@ -16,6 +16,12 @@ namespace IPADLib
 
 	public class DeviceMonitorEventArgs : EventArgs
 	{
+		public DeviceMonitorEventArgs(string aDevicePath)
+		{
+			DevicePath = aDevicePath;
+		}
+
+		public string DevicePath { get; }
 	}
 
 	public class DeviceStateChangeEventArgs : EventArgs
