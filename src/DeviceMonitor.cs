@@ -93,11 +93,20 @@ namespace IPADLib
 		[DllImport("user32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
 		static extern IntPtr RegisterDeviceNotification(IntPtr hRecipient, ref DEV_BROADCAST_DEVICEINTERFACE filter, int flags);
 
-		[DllImport("user32.dll", CharSet = CharSet.Unicode)]
+		[DllImport("user32.dll")]
 		static extern bool UnregisterDeviceNotification(IntPtr handle);
 
+		// 32-bit user32 has no SetWindowLongPtr: there it is SetWindowLong
+		static IntPtr SetWindowLongPtr(IntPtr hWnd, int nIndex, IntPtr dwNewLong)
+		{
+			return IntPtr.Size == 8 ? SetWindowLongPtr64(hWnd, nIndex, dwNewLong) : SetWindowLong(hWnd, nIndex, dwNewLong);
+		}
+
+		[DllImport("user32.dll", CharSet = CharSet.Unicode, EntryPoint = "SetWindowLongPtr")]
+		static extern IntPtr SetWindowLongPtr64(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
+
 		[DllImport("user32.dll", CharSet = CharSet.Unicode)]
-		static extern IntPtr SetWindowLongPtr(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
+		static extern IntPtr SetWindowLong(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
 
 		[DllImport("user32.dll", CharSet = CharSet.Unicode)]
 		static extern IntPtr CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
