@@ -2,9 +2,9 @@ using System;
 
 namespace IPADLib
 {
-	#region IPADAPIException Class
+	#region IPADException Class
 	//--------------------------------------------------------------------------
-	// IPADAPIException Class
+	// IPADException Class
 	//--------------------------------------------------------------------------
 	// Exceptions derive from ApplicationException, which derives from the Exception 
 	// class. The Exception class has four constructors. 
